@@ -1,0 +1,14 @@
+using Mediation;
+using Adp.Packable;
+using System;
+
+namespace Rallavel.Bmm
+{
+    public class MapDeleteCommand : IRequest<IPackable>
+    {
+        /// <summary>
+        /// Id of the map to remove; an unknown Id returns a failed result.
+        /// </summary>
+        public Guid Id { get; set; }
+    }
+}

@@ -1,0 +1,143 @@
+using Adp.Domain.Repositories;
+using Adp.Domain.Services;
+using Adp.Helpers;
+using Adp.ObjectMapping;
+using Adp.Packable;
+using Adp.Paging;
+using System.Linq.Dynamic.Core;
+
+namespace Rallavel.Bmm;
+
+public class UpgradeManager : DomainService
+{
+    public UpgradeManager(IRepository<Upgrade> mapTemplateRepository,
+        IObjectMapper objectMapper,
+        IPopulateObjectHepler populateObjectHepler)
+    {
+        UpgradeRepository = mapTemplateRepository;
+        ObjectMapper = objectMapper;
+        PopulateObjectHepler = populateObjectHepler;
+    }
+
+    protected IRepository<Upgrade> UpgradeRepository { get; }
+
+    protected IObjectMapper ObjectMapper { get; }
+
+    protected IPopulateObjectHepler PopulateObjectHepler { get; }
+
+    public async Task<IPackable> CreateAsync(UpgradeCreateCommand command,
+        CancellationToken cancellationToken = default)
+    {
+        var instance = ObjectMapper.Map<UpgradeCreateCommand, Upgrade>(command);
+
+        await UpgradeRepository.AddAsync(instance, true, cancellationToken);
+
+        return PackableFactory.WithSucceed(true);
+    }
+
+    public async Task<IPackable> UpdateAsync(UpgradeUpdateCommand command,
+        CancellationToken cancellationToken = default)
+    {
+        var instance = await UpgradeRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
+        if (instance is null)
+        {
+            return PackableFactory.WithSucceed(false)
+                .WithCodeInvalid("Id", "未匹配到相关信息");
+        }
+
+        PopulateObjectHepler.PopulateObject(instance, command.Update);
+
+        await UpgradeRepository.UpdateAsync(instance, true, cancellationToken);
+
+        return PackableFactory.WithSucceed(true);
+    }
+
+    public async Task<IPackable> DeleteAsync(UpgradeDeleteCommand command,
+        CancellationToken cancellationToken = default)
+    {
+        var instance = await UpgradeRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
+        if (instance is null)
+        {
+            return PackableFactory.WithSucceed(false)
+                .WithCodeInvalid("Id", "未匹配到相关信息");
+        }
+
+        await UpgradeRepository.RemoveAsync(instance, true, cancellationToken);
+
+        return PackableFactory.WithSucceed(true);
+    }
+
+    public async Task<Upgrade> GetAsync(Guid id, CancellationToken cancellationToken = default)
+    {
+        return await UpgradeRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
+    }
+
+    public async Task<Upgrade> GetNewAsync(int software = 1, int fileType = 1, CancellationToken cancellationToken = default)
+    {
+        var upgradeQuery = await UpgradeRepository.GetQueryableAsync(cancellationToken);
+        upgradeQuery = upgradeQuery
+            .Where(f => f.Software == software)
+            .Where(f => f.FileType == fileType);
+        upgradeQuery = upgradeQuery
+            .OrderByDescending(x => x.Version)
+            .ThenByDescending(x => x.PubDate)
+            .ThenByDescending(x => x.CreationTime);
+
+        return await UpgradeRepository.AsyncExecuter.FirstOrDefaultAsync(upgradeQuery, cancellationToken);
+    }
+
+    public async Task<Upgrade> GetCheckAsync(int software = 1, string version = "",
+        CancellationToken cancellationToken = default)
+    {
+        var upgradeQuery = await UpgradeRepository.GetQueryableAsync(cancellationToken);
+        upgradeQuery = upgradeQuery
+            .Where(f => f.Software == software);
+        upgradeQuery = upgradeQuery
+            .OrderByDescending(x => x.Version)
+            .ThenByDescending(x => x.PubDate)
+            .ThenByDescending(x => x.CreationTime);
+
+        var upgrade = await UpgradeRepository.AsyncExecuter.FirstOrDefaultAsync(upgradeQuery, cancellationToken);
+        if (upgrade is null)
+            return null;
+
+        string old = version?.Length >= 2 ? version[2..] : string.Empty;
+        string @new = upgrade.Version?.Length >= 2 ? upgrade.Version[2..] : string.Empty;
+
+        if (string.IsNullOrWhiteSpace(old) || string.IsNullOrWhiteSpace(@new))
+            return null;
+
+        var verOld = new Version(old);
+        var verNew = new Version(@new);
+        if (verOld.CompareTo(verNew).Equals(-1))
+        {
+            return upgrade;
+        }
+
+        return null;
+    }
+
+    public async Task<IPagedQueryResult<Upgrade>> PageAsync(UpgradePagedQuery query,
+        CancellationToken cancellationToken = default)
+    {
+        var upgradeQuery = await UpgradeRepository.GetQueryableAsync(cancellationToken);
+
+        if (!query.SearchText.IsNullOrWhiteSpace())
+        {
+            upgradeQuery = upgradeQuery.Where(query.SearchText);
+        }
+
+        if (!query.SortText.IsNullOrWhiteSpace())
+        {
+            upgradeQuery = upgradeQuery.OrderBy(query.SortText);
+        }
+        else
+            upgradeQuery = upgradeQuery
+                .OrderByDescending(x => x.Version)
+                .ThenByDescending(x => x.PubDate)
+                .ThenByDescending(x => x.CreationTime);
+
+        return upgradeQuery
+            .ToPagedResult(query);
+    }
+}
