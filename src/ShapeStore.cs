@@ -39,7 +39,7 @@ public class ShapeStore
                     return await ShapeRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
                 }
             },
-            token: cancellationToken);
+            cancellationToken: cancellationToken);
     }
 
     public async Task<IEnumerable<Shape>> GetListAsync(Guid mapId, CancellationToken cancellationToken = default)
@@ -62,6 +62,6 @@ public class ShapeStore
             {
                 AbsoluteExpirationRelativeToNow = TimeSpan.FromDays(1)
             },
-            token: cancellationToken);
+            cancellationToken: cancellationToken);
     }
 }

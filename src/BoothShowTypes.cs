@@ -1,0 +1,10 @@
+namespace Rallavel.Bmm;
+
+/// <summary>
+/// 状态类型
+/// </summary>
+public enum BoothShowTypes
+{
+    MismatchError,
+    MismatchWarn
+}

@@ -1,0 +1,53 @@
+// Stand-in for the Adp framework's typed distributed cache, which can't be had: it hands the work on
+// to Microsoft's IDistributedCache, storing items as JSON (Newtonsoft.Json).
+using Microsoft.Extensions.Caching.Distributed;
+using Newtonsoft.Json;
+
+namespace Adp.Caching
+{
+    public interface IDistributedCache<TCacheItem, TCacheKey>
+    {
+        /// <summary>
+        /// Returns the cached item, or runs the factory and caches what it returns (a null result is not
+        /// cached). The stand-in neither hides errors nor waits for a unit of work.
+        /// </summary>
+        Task<TCacheItem?> GetOrAddAsync(TCacheKey key, Func<Task<TCacheItem>> factory,
+            Func<DistributedCacheEntryOptions>? optionsFactory = null, bool? hideErrors = null,
+            bool considerUow = false, CancellationToken cancellationToken = default);
+
+        Task RemoveAsync(TCacheKey key, CancellationToken cancellationToken = default);
+    }
+
+    public interface IDistributedCache<TCacheItem> : IDistributedCache<TCacheItem, string>
+    {
+    }
+
+    public class DistributedCache<TCacheItem, TCacheKey>(IDistributedCache cache) : IDistributedCache<TCacheItem, TCacheKey>
+    {
+        public async Task<TCacheItem?> GetOrAddAsync(TCacheKey key, Func<Task<TCacheItem>> factory,
+            Func<DistributedCacheEntryOptions>? optionsFactory = null, bool? hideErrors = null,
+            bool considerUow = false, CancellationToken cancellationToken = default)
+        {
+            var json = await cache.GetStringAsync(NormalizeKey(key), cancellationToken);
+            if (json != null)
+                return JsonConvert.DeserializeObject<TCacheItem>(json);
+
+            var item = await factory();
+            if (item != null)
+                await cache.SetStringAsync(NormalizeKey(key), JsonConvert.SerializeObject(item),
+                    optionsFactory?.Invoke() ?? new DistributedCacheEntryOptions(), cancellationToken);
+            return item;
+        }
+
+        public Task RemoveAsync(TCacheKey key, CancellationToken cancellationToken = default)
+            => cache.RemoveAsync(NormalizeKey(key), cancellationToken);
+
+        // Several caches use the same keys, so each item type has keys of its own.
+        private static string NormalizeKey(TCacheKey key) => $"{typeof(TCacheItem).FullName}:{key}";
+    }
+
+    public class DistributedCache<TCacheItem>(IDistributedCache cache)
+        : DistributedCache<TCacheItem, string>(cache), IDistributedCache<TCacheItem>
+    {
+    }
+}
