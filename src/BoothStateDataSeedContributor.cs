@@ -21,7 +21,7 @@ namespace Rallavel.Bmm
         private readonly List<BoothState> boothStates = new() 
         {
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000000") , StateCaption = "空闲展位" ,IsDefault = true , ShowIndex = 1 , ShowType = BoothShowTypes.MismatchError , Color = -4601386},
+            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000001") , StateCaption = "空闲展位" ,IsDefault = true , ShowIndex = 1 , ShowType = BoothShowTypes.MismatchError , Color = -4601386},
             new BoothState() 
             { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000002") , StateCaption = "预选展位" ,IsDefault = false, ShowIndex = 2 , ShowType = BoothShowTypes.MismatchError , Color = -6694821},
             new BoothState() 

@@ -14,6 +14,23 @@ public class MaterialCreateCommand : IRequest<IPackable>
     public Guid Id { get; set; }
 
     /// <summary>
+    /// 房屋标识
+    /// </summary>
+    [MaxLength(64)]
+    public string HostId { get; set; } = "";
+
+    /// <summary>
+    /// 名称
+    /// </summary>
+    [MaxLength(128)]
+    public string Name { get; set; }
+
+    /// <summary>
+    /// 文件数据（json）
+    /// </summary>
+    public string? Data { get; set; }
+
+    /// <summary>
     /// 应用
     /// </summary>
     public int Software { get; set; } = 1;

@@ -9,10 +9,12 @@ namespace Rallavel.Bmm;
 public class ShapeManager : DomainService
 {
     public ShapeManager(IRepository<Shape> mapTemplateRepository,
+        IRepository<Map> mapRepository,
         IObjectMapper objectMapper,
         IPopulateObjectHepler populateObjectHepler)
     {
         ShapeRepository = mapTemplateRepository;
+        MapRepository = mapRepository;
         ObjectMapper = objectMapper;
         PopulateObjectHepler = populateObjectHepler;
     }
