@@ -30,6 +30,10 @@ public sealed class ModuleHost : IDisposable
         return scope.ServiceProvider.GetRequiredService<T>();
     }
 
+    /// <summary>Reads a row straight from the database, past every cache.</summary>
+    public async Task<T?> FindAsync<T>(Guid id) where T : class
+        => await Get<RallavelBmmDbContext>().Set<T>().FindAsync(id);
+
     /// <summary>Writes a row behind the repositories' back, so no invalidator runs.</summary>
     public async Task ExecuteSqlAsync(string sql, params object[] parameters)
         => await Get<RallavelBmmDbContext>().Database.ExecuteSqlRawAsync(sql, parameters);
