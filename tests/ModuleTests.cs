@@ -4,7 +4,6 @@ using Adp.Domain.Entities.Events;
 using Adp.Modules;
 using Adp.ObjectMapping;
 using Mediation;
-using Microsoft.Extensions.DependencyInjection;
 
 namespace Rallavel.Bmm.Tests;
 
@@ -24,10 +23,11 @@ public class ModuleTests
         Assert.Equal("a", mapper.Map<ShapeCreateCommand, Shape>(new() { AreaId = "a" }).AreaId);
         Assert.Equal("v", mapper.Map<UpgradeCreateCommand, Upgrade>(new() { Version = "v" }).Version);
 
+        var scope = host.Get<IServiceProvider>();
         foreach (var type in new[] { typeof(BoothStateStore), typeof(MapStore), typeof(MapTemplateStore), typeof(MaterialStore),
                      typeof(ShapeStore), typeof(BoothStateManager), typeof(MapManager), typeof(MapTemplateManager),
                      typeof(MaterialManager), typeof(ShapeManager), typeof(UpgradeManager) })
-            Assert.NotNull(host.Provider.CreateScope().ServiceProvider.GetService(type));
+            Assert.NotNull(scope.GetService(type));
         Assert.IsType<BoothStateDataSeedContributor>(Assert.Single(host.Get<IEnumerable<IDataSeedContributor>>()));
         Assert.IsType<BoothStateCacheItemInvalidator>(Assert.Single(host.Get<IEnumerable<ILocalEventHandler<EntityChangedEventData<BoothState>>>>()));
         Assert.IsType<MapCacheItemInvalidator>(Assert.Single(host.Get<IEnumerable<ILocalEventHandler<EntityChangedEventData<Map>>>>()));

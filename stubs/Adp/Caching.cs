@@ -28,13 +28,14 @@ namespace Adp.Caching
             Func<DistributedCacheEntryOptions>? optionsFactory = null, bool? hideErrors = null,
             bool considerUow = false, CancellationToken cancellationToken = default)
         {
-            var json = await cache.GetStringAsync(NormalizeKey(key), cancellationToken);
+            var cacheKey = NormalizeKey(key);
+            var json = await cache.GetStringAsync(cacheKey, cancellationToken);
             if (json != null)
                 return JsonConvert.DeserializeObject<TCacheItem>(json);
 
             var item = await factory();
             if (item != null)
-                await cache.SetStringAsync(NormalizeKey(key), JsonConvert.SerializeObject(item),
+                await cache.SetStringAsync(cacheKey, JsonConvert.SerializeObject(item),
                     optionsFactory?.Invoke() ?? new DistributedCacheEntryOptions(), cancellationToken);
             return item;
         }
