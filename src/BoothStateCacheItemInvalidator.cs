@@ -28,9 +28,12 @@ namespace Rallavel.Bmm
             // Drops the single-state entry keyed by the entity Id.
             await Cache.RemoveAsync(eventData.Entity.Id);
 
-            // Key must match BoothStateStore.GetListAsync; a null exhibition id interpolates to
-            // the same empty key.
-            await Caches.RemoveAsync($"{eventData.Entity.ExhibitionId}");
+            // Key must match BoothStateStore.GetListAsync. A shared state (exhibition id null or
+            // empty) is in every exhibition's list, so all of them are cleared.
+            if (string.IsNullOrEmpty(eventData.Entity.ExhibitionId))
+                await Caches.ClearAsync();
+            else
+                await Caches.RemoveAsync($"{eventData.Entity.ExhibitionId}");
         }
     }
 }

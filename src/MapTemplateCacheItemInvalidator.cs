@@ -21,13 +21,16 @@ public class MapTemplateCacheItemInvalidator :
 
     /// <summary>
     /// Runs on any create, update or delete of a MapTemplate. It removes that template's entry by
-    /// id and the list cached under its HostId.
+    /// id and the list cached under its HostId, or every list for a shared template.
     /// </summary>
     public async Task HandleEventAsync(EntityChangedEventData<MapTemplate> eventData)
     {
         await Cache.RemoveAsync(eventData.Entity.Id);
-        // Uses the same key rule as MapTemplateStore.GetListAsync, where a null HostId becomes "",
-        // so the two keys always match.
-        await Caches.RemoveAsync(eventData.Entity.HostId ?? "");
+        // Uses the same key rule as MapTemplateStore.GetListAsync. A shared template (HostId null
+        // or "") is in every host's list, so all of them are cleared.
+        if (string.IsNullOrEmpty(eventData.Entity.HostId))
+            await Caches.ClearAsync();
+        else
+            await Caches.RemoveAsync(eventData.Entity.HostId);
     }
 }

@@ -18,12 +18,15 @@ public class MaterialCacheItemInvalidator :
 
     /// <summary>
     /// Runs on any change to a Material. It clears the item by id and the list cached under its
-    /// HostId.
+    /// HostId, or every list for a shared material.
     /// </summary>
     public async Task HandleEventAsync(EntityChangedEventData<Material> eventData)
     {
         await Cache.RemoveAsync(eventData.Entity.Id);
-        // Null becomes "" to match MaterialStore's list key.
-        await Caches.RemoveAsync(eventData.Entity.HostId ?? "");
+        // A shared material (HostId null or "") is in every host's list, so all of them are cleared.
+        if (string.IsNullOrEmpty(eventData.Entity.HostId))
+            await Caches.ClearAsync();
+        else
+            await Caches.RemoveAsync(eventData.Entity.HostId);
     }
 }

@@ -51,5 +51,9 @@ public class BoothStateTests
         await host.Get<BoothStateManager>().DeleteAsync(new() { Id = own });
         Assert.Null(await host.Get<BoothStateStore>().GetAsync(own));
         Assert.Equal(new[] { "shared" }, (await host.Get<BoothStateStore>().GetListAsync("ex1")).Select(s => s.StateCaption));
+
+        // A shared state is in every exhibition's list, so its change clears them all.
+        await host.Get<BoothStateManager>().UpdateAsync(new() { Id = shared, Update = """{"StateCaption":"shared2"}""" });
+        Assert.Equal(new[] { "shared2" }, (await host.Get<BoothStateStore>().GetListAsync("ex1")).Select(s => s.StateCaption));
     }
 }

@@ -25,7 +25,8 @@ public class MapTemplateAndMaterialTests
     {
         using var host = new ModuleHost();
         var own = Guid.NewGuid();
-        await host.Get<MapTemplateManager>().CreateAsync(new() { Name = "shared", HostId = "" });
+        var shared = Guid.NewGuid();
+        await host.Get<MapTemplateManager>().CreateAsync(new() { Id = shared, Name = "shared", HostId = "" });
         await host.Get<MapTemplateManager>().CreateAsync(new() { Name = "other", HostId = "h2" });
         await host.Get<MapTemplateManager>().CreateAsync(new() { Id = own, Name = "own", HostId = "h1" });
 
@@ -41,6 +42,9 @@ public class MapTemplateAndMaterialTests
         await host.Get<MapTemplateManager>().DeleteAsync(new() { Id = own });
         Assert.Equal("shared", await List("h1"));
         Assert.Null(await host.Get<MapTemplateStore>().GetAsync(own));
+
+        await host.Get<MapTemplateManager>().UpdateAsync(new() { Id = shared, Update = """{"Name":"shared2"}""" });
+        Assert.Equal("shared2", await List("h1"));
     }
 
     [Fact]
@@ -66,7 +70,8 @@ public class MapTemplateAndMaterialTests
     {
         using var host = new ModuleHost();
         var own = Guid.NewGuid();
-        await host.Get<MaterialManager>().CreateAsync(new() { Name = "shared", HostId = "" });
+        var shared = Guid.NewGuid();
+        await host.Get<MaterialManager>().CreateAsync(new() { Id = shared, Name = "shared", HostId = "" });
         await host.Get<MaterialManager>().CreateAsync(new() { Name = "other", HostId = "h2" });
         await host.Get<MaterialManager>().CreateAsync(new() { Id = own, Name = "own", HostId = "h1" });
 
@@ -82,5 +87,8 @@ public class MapTemplateAndMaterialTests
         await host.Get<MaterialManager>().DeleteAsync(new() { Id = own });
         Assert.Equal("shared", await List("h1"));
         Assert.Null(await host.Get<MaterialStore>().GetAsync(own));
+
+        await host.Get<MaterialManager>().UpdateAsync(new() { Id = shared, Update = """{"Name":"shared2"}""" });
+        Assert.Equal("shared2", await List("h1"));
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Adp framework's typed distributed cache, which can't be had: it hands the work on
 // to Microsoft's IDistributedCache, storing items as JSON (Newtonsoft.Json).
+using System.Collections.Concurrent;
 using Microsoft.Extensions.Caching.Distributed;
 using Newtonsoft.Json;
 
@@ -16,6 +17,9 @@ namespace Adp.Caching
             bool considerUow = false, CancellationToken cancellationToken = default);
 
         Task RemoveAsync(TCacheKey key, CancellationToken cancellationToken = default);
+
+        /// <summary>Removes every item this cache has added, whatever its key.</summary>
+        Task ClearAsync(CancellationToken cancellationToken = default);
     }
 
     public interface IDistributedCache<TCacheItem> : IDistributedCache<TCacheItem, string>
@@ -24,6 +28,9 @@ namespace Adp.Caching
 
     public class DistributedCache<TCacheItem, TCacheKey>(IDistributedCache cache) : IDistributedCache<TCacheItem, TCacheKey>
     {
+        // The keys this item type has cached, for ClearAsync.
+        private static readonly ConcurrentDictionary<string, byte> CachedKeys = new();
+
         public async Task<TCacheItem?> GetOrAddAsync(TCacheKey key, Func<Task<TCacheItem>> factory,
             Func<DistributedCacheEntryOptions>? optionsFactory = null, bool? hideErrors = null,
             bool considerUow = false, CancellationToken cancellationToken = default)
@@ -35,13 +42,22 @@ namespace Adp.Caching
 
             var item = await factory();
             if (item != null)
+            {
                 await cache.SetStringAsync(cacheKey, JsonConvert.SerializeObject(item),
                     optionsFactory?.Invoke() ?? new DistributedCacheEntryOptions(), cancellationToken);
+                CachedKeys[cacheKey] = 0;
+            }
             return item;
         }
 
         public Task RemoveAsync(TCacheKey key, CancellationToken cancellationToken = default)
             => cache.RemoveAsync(NormalizeKey(key), cancellationToken);
+
+        public async Task ClearAsync(CancellationToken cancellationToken = default)
+        {
+            foreach (var cacheKey in CachedKeys.Keys)
+                await cache.RemoveAsync(cacheKey, cancellationToken);
+        }
 
         // Several caches use the same keys, so each item type has keys of its own.
         private static string NormalizeKey(TCacheKey key) => $"{typeof(TCacheItem).FullName}:{key}";
