@@ -83,7 +83,8 @@ public class UpgradeManager : DomainService
             .ThenByDescending(x => x.PubDate)
             .ThenByDescending(x => x.CreationTime);
 
-        return await UpgradeRepository.AsyncExecuter.FirstOrDefaultAsync(upgradeQuery, cancellationToken);
+        var upgrades = await UpgradeRepository.AsyncExecuter.ToListAsync(upgradeQuery, cancellationToken);
+        return upgrades.OrderByDescending(x => ToVersion(x.Version)).FirstOrDefault();
     }
 
     public async Task<Upgrade> GetCheckAsync(int software = 1, string version = "",
@@ -97,7 +98,8 @@ public class UpgradeManager : DomainService
             .ThenByDescending(x => x.PubDate)
             .ThenByDescending(x => x.CreationTime);
 
-        var upgrade = await UpgradeRepository.AsyncExecuter.FirstOrDefaultAsync(upgradeQuery, cancellationToken);
+        var upgrades = await UpgradeRepository.AsyncExecuter.ToListAsync(upgradeQuery, cancellationToken);
+        var upgrade = upgrades.OrderByDescending(x => ToVersion(x.Version)).FirstOrDefault();
         if (upgrade is null)
             return null;
 
@@ -116,6 +118,11 @@ public class UpgradeManager : DomainService
 
         return null;
     }
+
+    // The database orders versions as text, which puts "v.1.9.0" above "v.1.10.0"; so the newest is
+    // picked by the number past the first two characters. One that is no number ranks last.
+    private static Version ToVersion(string version)
+        => version?.Length >= 2 && Version.TryParse(version[2..], out var parsed) ? parsed : null;
 
     public async Task<IPagedQueryResult<Upgrade>> PageAsync(UpgradePagedQuery query,
         CancellationToken cancellationToken = default)

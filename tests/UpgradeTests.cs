@@ -34,6 +34,10 @@ public class UpgradeTests
 
         Assert.Equal("v.1.3.0", (await host.Get<UpgradeManager>().GetNewAsync(1, 2)).Version);
         Assert.Null(await host.Get<UpgradeManager>().GetNewAsync(3, 2));
+
+        using var tenth = await HostWith((1, 2, "v.1.10.0"), (1, 2, "v.1.9.0"));
+        Assert.Equal("v.1.10.0", (await tenth.Get<UpgradeManager>().GetNewAsync(1, 2)).Version);
+        Assert.Equal("v.1.10.0", (await tenth.Get<UpgradeManager>().GetCheckAsync(1, "v.1.9.5"))?.Version);
     }
 
     [Fact]
