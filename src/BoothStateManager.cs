@@ -20,11 +20,11 @@ namespace Rallavel.Bmm
     public class BoothStateManager : DomainService
     {
         public BoothStateManager(
-            IRepository<BoothState> mapTemplateRepository,
+            IRepository<BoothState> boothStateRepository,
             IObjectMapper objectMapper,
             IPopulateObjectHepler populateObjectHepler)
         {
-            BoothStateRepository = mapTemplateRepository;
+            BoothStateRepository = boothStateRepository;
             ObjectMapper = objectMapper;
             PopulateObjectHepler = populateObjectHepler;
         }

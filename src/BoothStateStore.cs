@@ -21,12 +21,12 @@ namespace Rallavel.Bmm
     public class BoothStateStore
     {
         public BoothStateStore(
-            IRepository<BoothState> mapTemplateRepository,
+            IRepository<BoothState> boothStateRepository,
             Adp.Caching.IDistributedCache<BoothState, Guid> cache,
             IDistributedCache<IEnumerable<BoothState>> caches,
             IUnitOfWorkManager unitOfWorkManager)
         {
-            BoothStateRepository = mapTemplateRepository;
+            BoothStateRepository = boothStateRepository;
             Cache = cache;
             Caches = caches;
             UnitOfWorkManager = unitOfWorkManager;
@@ -59,13 +59,13 @@ namespace Rallavel.Bmm
                 async () =>
                 {
                     await using var uow = UnitOfWorkManager.Begin();
-                    var mapQuery = await BoothStateRepository.GetQueryableAsync(cancellationToken);
+                    var boothStateQuery = await BoothStateRepository.GetQueryableAsync(cancellationToken);
                     // Also includes states shared across exhibitions (empty or null ExhibitionId),
                     // so a null request returns only those.
-                    mapQuery = mapQuery.Where(f => f.ExhibitionId == exhibitionId || f.ExhibitionId == "" || f.ExhibitionId == null);
+                    boothStateQuery = boothStateQuery.Where(f => f.ExhibitionId == exhibitionId || f.ExhibitionId == "" || f.ExhibitionId == null);
                     // Newest first by CreationTime; ShowIndex plays no part in this order.
-                    mapQuery = mapQuery.OrderByDescending(x=>x.CreationTime);
-                    return await BoothStateRepository.AsyncExecuter.ToListAsync(mapQuery);
+                    boothStateQuery = boothStateQuery.OrderByDescending(x=>x.CreationTime);
+                    return await BoothStateRepository.AsyncExecuter.ToListAsync(boothStateQuery);
                 },
                 default, default, default, cancellationToken);
         }

@@ -20,11 +20,11 @@ namespace Rallavel.Bmm
     public class MapManager : DomainService
     {
         public MapManager(
-            IRepository<Map> mapTemplateRepository,
+            IRepository<Map> mapRepository,
             IObjectMapper objectMapper,
             IPopulateObjectHepler populateObjectHepler)
         {
-            MapRepository = mapTemplateRepository;
+            MapRepository = mapRepository;
             ObjectMapper = objectMapper;
             PopulateObjectHepler = populateObjectHepler;
         }
@@ -36,41 +36,41 @@ namespace Rallavel.Bmm
         public async Task<IPackable> CreateAsync(MapCreateCommand command, CancellationToken cancellationToken = default)
         {
             // Fields, Id included, come from the command by name.
-            var template = ObjectMapper.Map<MapCreateCommand, Map>(command);
+            var map = ObjectMapper.Map<MapCreateCommand, Map>(command);
 
-            await MapRepository.AddAsync(template, true, cancellationToken);
+            await MapRepository.AddAsync(map, true, cancellationToken);
 
             return PackableFactory.WithSucceed(true);
         }
 
         public async Task<IPackable> UpdateAsync(MapUpdateCommand command, CancellationToken cancellationToken = default)
         {
-            var template = await MapRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
+            var map = await MapRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
-            if (template is null)
+            if (map is null)
             {
                 return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
             }
 
             // Applies command.Update onto the tracked entity before it is saved.
-            PopulateObjectHepler.PopulateObject(template, command.Update);
+            PopulateObjectHepler.PopulateObject(map, command.Update);
 
-            await MapRepository.UpdateAsync(template, true, cancellationToken);
+            await MapRepository.UpdateAsync(map, true, cancellationToken);
 
             return PackableFactory.WithSucceed(true);
         }
 
         public async Task<IPackable> DeleteAsync(MapDeleteCommand command, CancellationToken cancellationToken = default)
         {
-            var template = await MapRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
+            var map = await MapRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
-            if (template is null)
+            if (map is null)
             {
                 // An unknown Id yields a failed result on field "Id" instead of an exception.
                 return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
             }
 
-            await MapRepository.RemoveAsync(template, true, cancellationToken);
+            await MapRepository.RemoveAsync(map, true, cancellationToken);
 
             return PackableFactory.WithSucceed(true);
         }

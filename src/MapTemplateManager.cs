@@ -29,9 +29,9 @@ public class MapTemplateManager : DomainService
     public async Task<IPackable> CreateAsync(MapTemplateCreateCommand command,
         CancellationToken cancellationToken = default)
     {
-        var storageInfo = ObjectMapper.Map<MapTemplateCreateCommand, MapTemplate>(command);
+        var mapTemplate = ObjectMapper.Map<MapTemplateCreateCommand, MapTemplate>(command);
 
-        await MapTemplateRepository.AddAsync(storageInfo, true, cancellationToken);
+        await MapTemplateRepository.AddAsync(mapTemplate, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }
@@ -39,22 +39,22 @@ public class MapTemplateManager : DomainService
     public async Task<IPackable> UpdateAsync(MapTemplateUpdateCommand command,
         CancellationToken cancellationToken = default)
     {
-        var storageInfo =
+        var mapTemplate =
             await MapTemplateRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
         // An unknown id returns a failed result rather than throwing.
-        if (storageInfo == null)
+        if (mapTemplate == null)
         {
             return PackableFactory.WithSucceed(false).WithCodeInvalid(nameof(command.Id), "未匹配到相关信息");
         }
 
         // Applies only the fields named in the JSON in command.Update. Fields the JSON does not
         // mention keep their stored values.
-        PopulateObjectHepler.PopulateObject(storageInfo, command.Update);
+        PopulateObjectHepler.PopulateObject(mapTemplate, command.Update);
 
         // Saving raises the change event, which clears the cached item and the list for this
         // template's HostId.
-        await MapTemplateRepository.UpdateAsync(storageInfo, true, cancellationToken);
+        await MapTemplateRepository.UpdateAsync(mapTemplate, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }
@@ -62,17 +62,17 @@ public class MapTemplateManager : DomainService
     public async Task<IPackable> DeleteAsync(MapTemplateDeleteCommand command,
         CancellationToken cancellationToken = default)
     {
-        var storageInfo =
+        var mapTemplate =
             await MapTemplateRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
-        if (storageInfo == null)
+        if (mapTemplate == null)
         {
             return PackableFactory.WithSucceed(false).WithCodeInvalid(nameof(command.Id), "未匹配到相关信息");
         }
 
         // Removes the row and saves at once. The change event then clears the matching cache
         // entries.
-        await MapTemplateRepository.RemoveAsync(storageInfo, true, cancellationToken);
+        await MapTemplateRepository.RemoveAsync(mapTemplate, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }

@@ -61,17 +61,17 @@ public class MapTemplateStore
                 var uow = UnitOfWorkManager.Begin();
                 try
                 {
-                    var mapQuery = await MapTemplateRepository.GetQueryableAsync(cancellationToken);
+                    var mapTemplateQuery = await MapTemplateRepository.GetQueryableAsync(cancellationToken);
 
                     // Besides the host's own templates, the list also includes shared templates
                     // whose HostId is null or empty. Example: hostId "h1" returns rows with "h1",
                     // null and "".
-                    mapQuery = mapQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
+                    mapTemplateQuery = mapTemplateQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
 
                     // Newest templates come first.
-                    mapQuery = mapQuery.OrderByDescending(x => x.CreationTime);
+                    mapTemplateQuery = mapTemplateQuery.OrderByDescending(x => x.CreationTime);
 
-                    return await MapTemplateRepository.AsyncExecuter.ToListAsync(mapQuery);
+                    return await MapTemplateRepository.AsyncExecuter.ToListAsync(mapTemplateQuery);
                 }
                 finally
                 {

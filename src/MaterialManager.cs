@@ -7,11 +7,11 @@ namespace Rallavel.Bmm;
 /// </summary>
 public class MaterialManager : DomainService
 {
-    public MaterialManager(IRepository<Material> mapTemplateRepository,
+    public MaterialManager(IRepository<Material> materialRepository,
         IObjectMapper objectMapper,
         IPopulateObjectHepler populateObjectHepler)
     {
-        MaterialRepository = mapTemplateRepository;
+        MaterialRepository = materialRepository;
         ObjectMapper = objectMapper;
         PopulateObjectHepler = populateObjectHepler;
     }
@@ -28,9 +28,9 @@ public class MaterialManager : DomainService
     public async Task<IPackable> CreateAsync(MaterialCreateCommand command,
         CancellationToken cancellationToken = default)
     {
-        var upgrade = ObjectMapper.Map<MaterialCreateCommand, Material>(command);
+        var material = ObjectMapper.Map<MaterialCreateCommand, Material>(command);
 
-        await MaterialRepository.AddAsync(upgrade, true, cancellationToken);
+        await MaterialRepository.AddAsync(material, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }
@@ -38,21 +38,21 @@ public class MaterialManager : DomainService
     public async Task<IPackable> UpdateAsync(MaterialUpdateCommand command,
         CancellationToken cancellationToken = default)
     {
-        var upgrade =
+        var material =
             await MaterialRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
         // An unknown id returns a failed result with an invalid-Id code instead of throwing.
-        if (upgrade == null)
+        if (material == null)
         {
             return PackableFactory.WithSucceed(false).WithCodeInvalid(nameof(command.Id), "未匹配到相关信息");
         }
 
         // Only the fields present in the update JSON are overwritten; the others keep their stored
         // values.
-        PopulateObjectHepler.PopulateObject(upgrade, command.Update);
+        PopulateObjectHepler.PopulateObject(material, command.Update);
 
         // Saving raises the change event that clears this material's cache entries.
-        await MaterialRepository.UpdateAsync(upgrade, true, cancellationToken);
+        await MaterialRepository.UpdateAsync(material, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }
@@ -60,16 +60,16 @@ public class MaterialManager : DomainService
     public async Task<IPackable> DeleteAsync(MaterialDeleteCommand command,
         CancellationToken cancellationToken = default)
     {
-        var upgrade =
+        var material =
             await MaterialRepository.FirstOrDefaultAsync(f => f.Id == command.Id, cancellationToken);
 
         // Deleting an id that is not found reports failure rather than throwing.
-        if (upgrade == null)
+        if (material == null)
         {
             return PackableFactory.WithSucceed(false).WithCodeInvalid(nameof(command.Id), "未匹配到相关信息");
         }
 
-        await MaterialRepository.RemoveAsync(upgrade, true, cancellationToken);
+        await MaterialRepository.RemoveAsync(material, true, cancellationToken);
 
         return PackableFactory.WithSucceed(true);
     }

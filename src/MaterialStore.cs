@@ -8,12 +8,12 @@ namespace Rallavel.Bmm;
 [DependencyInjection]
 public class MaterialStore
 {
-    public MaterialStore(IRepository<Material> mapTemplateRepository,
+    public MaterialStore(IRepository<Material> materialRepository,
         IDistributedCache<Material, Guid> cache,
         IDistributedCache<IEnumerable<Material>> caches,
         IUnitOfWorkManager unitOfWorkManager)
     {
-        MaterialRepository = mapTemplateRepository;
+        MaterialRepository = materialRepository;
         Cache = cache;
         Caches = caches;
         UnitOfWorkManager = unitOfWorkManager;
@@ -56,16 +56,16 @@ public class MaterialStore
                 var uow = UnitOfWorkManager.Begin();
                 try
                 {
-                    var mapQuery = await MaterialRepository.GetQueryableAsync(cancellationToken);
+                    var materialQuery = await MaterialRepository.GetQueryableAsync(cancellationToken);
 
                     // Includes shared materials with a null or empty HostId alongside the host's
                     // own. Example: hostId "h1" returns rows with "h1", null and "".
-                    mapQuery = mapQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
+                    materialQuery = materialQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
 
                     // Newest materials come first.
-                    mapQuery = mapQuery.OrderByDescending(x => x.CreationTime);
+                    materialQuery = materialQuery.OrderByDescending(x => x.CreationTime);
 
-                    return await MaterialRepository.AsyncExecuter.ToListAsync(mapQuery);
+                    return await MaterialRepository.AsyncExecuter.ToListAsync(materialQuery);
                 }
                 finally
                 {

@@ -8,12 +8,12 @@ namespace Rallavel.Bmm;
 
 public class ShapeManager : DomainService
 {
-    public ShapeManager(IRepository<Shape> mapTemplateRepository,
+    public ShapeManager(IRepository<Shape> shapeRepository,
         IRepository<Map> mapRepository,
         IObjectMapper objectMapper,
         IPopulateObjectHepler populateObjectHepler)
     {
-        ShapeRepository = mapTemplateRepository;
+        ShapeRepository = shapeRepository;
         MapRepository = mapRepository;
         ObjectMapper = objectMapper;
         PopulateObjectHepler = populateObjectHepler;

@@ -50,12 +50,12 @@ public class ShapeStore
             {
                 await using (var uow = UnitOfWorkManager.Begin())
                 {
-                    var mapQuery =  await ShapeRepository.GetQueryableAsync(cancellationToken);
-                    mapQuery = mapQuery.Where(f => f.MapId == mapId);
+                    var shapeQuery = await ShapeRepository.GetQueryableAsync(cancellationToken);
+                    shapeQuery = shapeQuery.Where(f => f.MapId == mapId);
 
-                    mapQuery = mapQuery.OrderByDescending(x => x.CreationTime);
+                    shapeQuery = shapeQuery.OrderByDescending(x => x.CreationTime);
 
-                    return await ShapeRepository.AsyncExecuter.ToListAsync(mapQuery);
+                    return await ShapeRepository.AsyncExecuter.ToListAsync(shapeQuery);
                 }
             },
             () => new DistributedCacheEntryOptions

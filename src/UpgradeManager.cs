@@ -10,11 +10,11 @@ namespace Rallavel.Bmm;
 
 public class UpgradeManager : DomainService
 {
-    public UpgradeManager(IRepository<Upgrade> mapTemplateRepository,
+    public UpgradeManager(IRepository<Upgrade> upgradeRepository,
         IObjectMapper objectMapper,
         IPopulateObjectHepler populateObjectHepler)
     {
-        UpgradeRepository = mapTemplateRepository;
+        UpgradeRepository = upgradeRepository;
         ObjectMapper = objectMapper;
         PopulateObjectHepler = populateObjectHepler;
     }
