@@ -37,16 +37,8 @@ public class MapStore
             {
                 // The cache factory can run outside the caller's unit of work, so the lookup opens
                 // its own and always disposes it, even if the query throws.
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    return await MapRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
-                }
-                finally
-                {
-                    if(uow != null)
-                        await uow.DisposeAsync();
-                }
+                await using var uow = UnitOfWorkManager.Begin();
+                return await MapRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
             },
             cancellationToken: cancellationToken);
     }
@@ -68,25 +60,17 @@ public class MapStore
             async () =>
             {
                 // 缓存不存在时执行方法
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    var mapQuery = await MapRepository.GetQueryableAsync(cancellationToken);
+                await using var uow = UnitOfWorkManager.Begin();
+                var mapQuery = await MapRepository.GetQueryableAsync(cancellationToken);
 
-                    mapQuery = mapQuery.Where(f => f.ExhibitionId == exhibitionId);
-                    // The show filter applies only when isShow has a value; null returns both
-                    // shown and hidden maps.
-                    mapQuery = mapQuery.WhereIf(isShow.HasValue, f => f.IsShow == isShow.Value);
-                    // Lower ShowIndex comes first; maps with the same index put the newest first.
-                    mapQuery = mapQuery.OrderBy(x => x.ShowIndex).ThenByDescending(x => x.CreationTime);
+                mapQuery = mapQuery.Where(f => f.ExhibitionId == exhibitionId);
+                // The show filter applies only when isShow has a value; null returns both
+                // shown and hidden maps.
+                mapQuery = mapQuery.WhereIf(isShow.HasValue, f => f.IsShow == isShow.Value);
+                // Lower ShowIndex comes first; maps with the same index put the newest first.
+                mapQuery = mapQuery.OrderBy(x => x.ShowIndex).ThenByDescending(x => x.CreationTime);
 
-                    return await MapRepository.AsyncExecuter.ToListAsync(mapQuery);
-                }
-                finally
-                {
-                    if (uow != null)
-                        await uow.DisposeAsync();
-                }
+                return await MapRepository.AsyncExecuter.ToListAsync(mapQuery);
             },
             cancellationToken: cancellationToken);
     }

@@ -33,16 +33,8 @@ public class MapTemplateStore
         return await Cache.GetOrAddAsync(id,
             async () =>
             {
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    return await MapTemplateRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
-                }
-                finally
-                {
-                    if(uow != null)
-                        await uow.DisposeAsync();
-                }
+                await using var uow = UnitOfWorkManager.Begin();
+                return await MapTemplateRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
             },
             cancellationToken: cancellationToken);
     }
@@ -56,28 +48,19 @@ public class MapTemplateStore
         return await Caches.GetOrAddAsync(cacheKey,
             async () =>
             {
-                // The unit of work is always disposed in finally, so a failed query does not leave
-                // it open.
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    var mapTemplateQuery = await MapTemplateRepository.GetQueryableAsync(cancellationToken);
+                // The unit of work is always disposed, so a failed query does not leave it open.
+                await using var uow = UnitOfWorkManager.Begin();
+                var mapTemplateQuery = await MapTemplateRepository.GetQueryableAsync(cancellationToken);
 
-                    // Besides the host's own templates, the list also includes shared templates
-                    // whose HostId is null or empty. Example: hostId "h1" returns rows with "h1",
-                    // null and "".
-                    mapTemplateQuery = mapTemplateQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
+                // Besides the host's own templates, the list also includes shared templates
+                // whose HostId is null or empty. Example: hostId "h1" returns rows with "h1",
+                // null and "".
+                mapTemplateQuery = mapTemplateQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
 
-                    // Newest templates come first.
-                    mapTemplateQuery = mapTemplateQuery.OrderByDescending(x => x.CreationTime);
+                // Newest templates come first.
+                mapTemplateQuery = mapTemplateQuery.OrderByDescending(x => x.CreationTime);
 
-                    return await MapTemplateRepository.AsyncExecuter.ToListAsync(mapTemplateQuery);
-                }
-                finally
-                {
-                    if (uow != null)
-                        await uow.DisposeAsync();
-                }
+                return await MapTemplateRepository.AsyncExecuter.ToListAsync(mapTemplateQuery);
             },
             cancellationToken: cancellationToken);
     }

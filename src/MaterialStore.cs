@@ -29,16 +29,8 @@ public class MaterialStore
         return await Cache.GetOrAddAsync(id,
             async () =>
             {
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    return await MaterialRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
-                }
-                finally
-                {
-                    if (uow != null)
-                        await uow.DisposeAsync();
-                }
+                await using var uow = UnitOfWorkManager.Begin();
+                return await MaterialRepository.FirstOrDefaultAsync(f => f.Id == id, cancellationToken);
             },
             cancellationToken: cancellationToken);
     }
@@ -53,25 +45,17 @@ public class MaterialStore
             async () =>
             {
                 // Opens a unit of work of its own for the cache factory and always disposes it.
-                var uow = UnitOfWorkManager.Begin();
-                try
-                {
-                    var materialQuery = await MaterialRepository.GetQueryableAsync(cancellationToken);
+                await using var uow = UnitOfWorkManager.Begin();
+                var materialQuery = await MaterialRepository.GetQueryableAsync(cancellationToken);
 
-                    // Includes shared materials with a null or empty HostId alongside the host's
-                    // own. Example: hostId "h1" returns rows with "h1", null and "".
-                    materialQuery = materialQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
+                // Includes shared materials with a null or empty HostId alongside the host's
+                // own. Example: hostId "h1" returns rows with "h1", null and "".
+                materialQuery = materialQuery.Where(f => f.HostId == hostId || f.HostId == null || f.HostId == "");
 
-                    // Newest materials come first.
-                    materialQuery = materialQuery.OrderByDescending(x => x.CreationTime);
+                // Newest materials come first.
+                materialQuery = materialQuery.OrderByDescending(x => x.CreationTime);
 
-                    return await MaterialRepository.AsyncExecuter.ToListAsync(materialQuery);
-                }
-                finally
-                {
-                    if (uow != null)
-                        await uow.DisposeAsync();
-                }
+                return await MaterialRepository.AsyncExecuter.ToListAsync(materialQuery);
             },
             cancellationToken: cancellationToken);
     }
