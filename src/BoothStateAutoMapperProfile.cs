@@ -11,7 +11,7 @@ namespace Rallavel.Bmm
             {
                 // Runs after member mapping, so ShowType always comes from ShowType2.
                 boothState.ShowType = (BoothShowTypes)command.ShowType2.Value;
-            });;
+            });
         }
     }
 }

@@ -21,19 +21,19 @@ namespace Rallavel.Bmm
         private readonly List<BoothState> boothStates = new() 
         {
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000001") , StateCaption = "空闲展位" ,IsDefault = true , ShowIndex = 1 , ShowType = BoothShowTypes.MismatchError , Color = -4601386},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000001") , StateCaption = "空闲展位" ,IsDefault = true , ShowIndex = 1 , ShowType = BoothShowTypes.MismatchError , Color = -4601386},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000002") , StateCaption = "预选展位" ,IsDefault = false, ShowIndex = 2 , ShowType = BoothShowTypes.MismatchError , Color = -6694821},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000002") , StateCaption = "预选展位" ,IsDefault = false, ShowIndex = 2 , ShowType = BoothShowTypes.MismatchError , Color = -6694821},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000003") , StateCaption = "提交落位" ,IsDefault = false, ShowIndex = 3 , ShowType = BoothShowTypes.MismatchError , Color = -9251113},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000003") , StateCaption = "提交落位" ,IsDefault = false, ShowIndex = 3 , ShowType = BoothShowTypes.MismatchError , Color = -9251113},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000004") , StateCaption = "已落展位" ,IsDefault = false, ShowIndex = 4 , ShowType = BoothShowTypes.MismatchError , Color = -9251113},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000004") , StateCaption = "已落展位" ,IsDefault = false, ShowIndex = 4 , ShowType = BoothShowTypes.MismatchError , Color = -9251113},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000005") , StateCaption = "待付定金" ,IsDefault = false, ShowIndex = 5 , ShowType = BoothShowTypes.MismatchWarn , Color = -23506},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000005") , StateCaption = "待付定金" ,IsDefault = false, ShowIndex = 5 , ShowType = BoothShowTypes.MismatchWarn , Color = -23506},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000006") , StateCaption = "已付定金" ,IsDefault = false, ShowIndex = 6 , ShowType = BoothShowTypes.MismatchWarn , Color = -112806},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000006") , StateCaption = "已付定金" ,IsDefault = false, ShowIndex = 6 , ShowType = BoothShowTypes.MismatchWarn , Color = -112806},
             new BoothState() 
-            { Id = System.Guid.Parse("00000000-0000-0000-0000-000000000007") , StateCaption = "已付尾款" ,IsDefault = false, ShowIndex = 7 , ShowType = BoothShowTypes.MismatchWarn , Color = -13326410},
+            { Id = Guid.Parse("00000000-0000-0000-0000-000000000007") , StateCaption = "已付尾款" ,IsDefault = false, ShowIndex = 7 , ShowType = BoothShowTypes.MismatchWarn , Color = -13326410},
         };
 
         protected IRepository<BoothState> BoothStateRepository { get; }

@@ -51,7 +51,7 @@ namespace Rallavel.Bmm
             if (boothState is null)
             {
                 // A missing Id is reported as a failed result on field "Id", not thrown.
-                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
+                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", "未匹配到相关信息");
             }
 
             // Applies command.Update onto the tracked entity before it is saved.
@@ -68,7 +68,7 @@ namespace Rallavel.Bmm
 
             if (boothState is null)
             {
-                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
+                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", "未匹配到相关信息");
             }
 
             await BoothStateRepository.RemoveAsync(boothState, true, cancellationToken);

@@ -22,7 +22,7 @@ namespace Rallavel.Bmm
     {
         public BoothStateStore(
             IRepository<BoothState> boothStateRepository,
-            Adp.Caching.IDistributedCache<BoothState, Guid> cache,
+            IDistributedCache<BoothState, Guid> cache,
             IDistributedCache<IEnumerable<BoothState>> caches,
             IUnitOfWorkManager unitOfWorkManager)
         {

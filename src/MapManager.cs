@@ -49,7 +49,7 @@ namespace Rallavel.Bmm
 
             if (map is null)
             {
-                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
+                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", "未匹配到相关信息");
             }
 
             // Applies command.Update onto the tracked entity before it is saved.
@@ -67,7 +67,7 @@ namespace Rallavel.Bmm
             if (map is null)
             {
                 // An unknown Id yields a failed result on field "Id" instead of an exception.
-                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", $"未匹配到相关信息");
+                return PackableFactory.WithSucceed(false).WithCodeInvalid("Id", "未匹配到相关信息");
             }
 
             await MapRepository.RemoveAsync(map, true, cancellationToken);

@@ -5,7 +5,6 @@ namespace Rallavel.Bmm;
 public class ShapeAutoMapperProfile : Profile
 {
     public ShapeAutoMapperProfile()
-        : base()
     {
         CreateMap<ShapeCreateCommand, Shape>()
             .AfterMap((command, shape) =>

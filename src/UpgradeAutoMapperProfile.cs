@@ -5,7 +5,6 @@ namespace Rallavel.Bmm;
 public class UpgradeAutoMapperProfile : Profile
 {
     public UpgradeAutoMapperProfile()
-        : base()
     {
         CreateMap<UpgradeCreateCommand, Upgrade>();
     }

@@ -111,7 +111,7 @@ public class UpgradeManager : DomainService
 
         var verOld = new Version(old);
         var verNew = new Version(@new);
-        if (verOld.CompareTo(verNew).Equals(-1))
+        if (verOld.CompareTo(verNew) < 0)
         {
             return upgrade;
         }
